@@ -44,5 +44,14 @@ public class PathUnit : MonoBehaviour
     void getWayToTarget()
     {
       targetWay.Clear();
+      // Units walk on the sidewalk grid, without diagonals.
+      List<Vector3> way = FindObjectOfType<PathfindingControl>().findPath(transform.position, targetPos, PathfindingGrid.gridType.sidewalk, false);
+      if (way != null && way.Count > 0)
+      {
+        // findPath hands back its cached list, so the waypoints are copied.
+        targetWay.AddRange(way);
+        moveNextNode = 0;
+        found = true;
+      }
     }
 }

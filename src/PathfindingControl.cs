@@ -149,6 +149,8 @@ public class PathfindingControl : MonoBehaviour {
       PathfindingGrid node = getNodeGrid(posX, posY);
       // The walkable flag changes for every type, but only the grid matching type is updated.
       node.walkable = false;
+      // Cached routes may cross or avoid this tile, so they are found again.
+      saved.Clear();
       if (type == PathfindingGrid.gridType.buidingArea)
         _pathfindingBuild.SetObstacle(posX, posY, true);
       if (type == PathfindingGrid.gridType.road)
@@ -160,6 +162,8 @@ public class PathfindingControl : MonoBehaviour {
     {
       PathfindingGrid node = getNodeGrid(posX, posY);
       node.walkable = true;
+      // Cached routes may cross or avoid this tile, so they are found again.
+      saved.Clear();
       if (type == PathfindingGrid.gridType.buidingArea)
         _pathfindingBuild.SetObstacle(posX, posY, false);
       if (type == PathfindingGrid.gridType.road)

@@ -1,0 +1,4 @@
+public class GameManager {
+	
+	public enum BuildStyleType {demo,full};
+}
