@@ -111,6 +111,13 @@ public class MenuTests : HostTest
         Assert.Equal(new[] { "second" }, savesOnDisk().Select(item => item.profile));
         Assert.False(File.Exists(Path.Combine(saves, "first.xml")));
         Assert.True(File.Exists(Path.Combine(saves, "second.xml")));
+
+        click("continueRemoveGame");
+        click("Yes");
+        host.frame();
+        Assert.Empty(savesOnDisk());
+        Assert.False(File.Exists(Path.Combine(saves, "second.xml")));
+        Assert.True(shows("Green Valley"));
     }
 
     [Fact]
