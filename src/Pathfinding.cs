@@ -42,8 +42,9 @@ public class Pathfinding
         if (current == end)
         {
           for (int cell = end; cell != start; cell = cameFrom[cell])
-            path.Insert(0, new[] { cell % width, cell / width });
-          path.Insert(0, new[] { startX, startY });
+            path.Add(new[] { cell % width, cell / width });
+          path.Add(new[] { startX, startY });
+          path.Reverse();
           return path;
         }
         int x = current % width, y = current / width;

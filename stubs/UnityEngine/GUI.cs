@@ -108,10 +108,8 @@ namespace UnityEngine
         /// <summary>The click goes to the first button drawn under it, inside all its groups; no later one gets it.</summary>
         static bool button(Rect position, string text, GUIStyle style)
         {
-            record("Button", position, text, style);
-            Rect onScreen = toScreen(position);
-            Rect clip = groups.Peek().clip;
-            if (click is (float x, float y) && onScreen.Contains(x, y) && clip.Contains(x, y))
+            Rect visible = record("Button", position, text, style);
+            if (click is (float x, float y) && visible.Contains(x, y))
             {
                 click = null;
                 return true;
@@ -119,12 +117,14 @@ namespace UnityEngine
             return false;
         }
 
-        static void record(string kind, Rect position, string text, GUIStyle style)
+        /// <summary>Records what shows of it inside all its groups, and returns that part on screen.</summary>
+        static Rect record(string kind, Rect position, string text, GUIStyle style)
         {
             Rect onScreen = toScreen(position);
             Rect visible = intersect(groups.Peek().clip, onScreen);
             if (visible.width > 0 && visible.height > 0)
                 drawn.Add(new Drawn { kind = kind, rect = onScreen, text = text, fontSize = style == null ? 0 : style.fontSize });
+            return visible;
         }
 
         static Rect toScreen(Rect position)
