@@ -16,13 +16,15 @@ public class PathfindingControl : MonoBehaviour {
       public Vector3 start;
       public Vector3 end;
       public PathfindingGrid.gridType type;
+      public bool diagonals;
       public List<Vector3> path;
-      public WaySaved(Vector3 _start, Vector3 _end, PathfindingGrid.gridType _type, List<Vector3> _path)
+      public WaySaved(Vector3 _start, Vector3 _end, PathfindingGrid.gridType _type, bool _diagonals, List<Vector3> _path)
       {
         path = _path;
         start = _start;
         end = _end;
         type = _type;
+        diagonals = _diagonals;
       }
     }
     public void setConfig()
@@ -64,9 +66,9 @@ public class PathfindingControl : MonoBehaviour {
 
     public List<Vector3> findPath(Vector3 posStart, Vector3 posTarget, PathfindingGrid.gridType typePath, bool diagonals)
     {
-      // Cached paths match on exact start, end and type; diagonals is not part of the key. The
+      // Cached paths match on exact start, end, type and diagonals. The
       // cached list itself is returned, so callers must not modify it.
-      int itemSaved = saved.FindIndex(i => i.start == posStart && i.end == posTarget && i.type == typePath);
+      int itemSaved = saved.FindIndex(i => i.start == posStart && i.end == posTarget && i.type == typePath && i.diagonals == diagonals);
       if (itemSaved > -1)
       {
         return saved[itemSaved].path;
@@ -102,7 +104,7 @@ public class PathfindingControl : MonoBehaviour {
           // set thisTransform.
           result.Add(getNodeGrid(itemResult[0], itemResult[1]).thisTransform.position);
         }
-        saved.Add(new WaySaved(posStart, posTarget, typePath, result));
+        saved.Add(new WaySaved(posStart, posTarget, typePath, diagonals, result));
       }
       return result;
     }
