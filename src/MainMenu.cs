@@ -640,7 +640,7 @@ public class MainMenu : MonoBehaviour {
 				// deleteThisKey stays fixed until the alert is confirmed. While an alert is
 				// showing, the continue list is not drawn, so no other row can overwrite it.
 				deleteThisKey=saveKey;
-				Alert removeKey=new Alert(MainGame.locale.mainmenu.alerts[2],1);
+				Alert removeKey=new Alert(MainGame.locale.mainmenu.alerts[2],Alert.typeStyle.confirm);
 				removeKey.clickedConfirm+=deleteLevelSaved;
 				addAlert(removeKey);
 				// Both the item group and the outer continue group are closed before returning.

@@ -13,17 +13,14 @@ namespace UserInterface
 		public string message;
 		public event Action clickedConfirm;
 		
-		public Alert(string message) : this(message,0)
+		public Alert(string message) : this(message,typeStyle.warning)
 		{
 		}
 		
-		/// <summary>
-		/// type 0 is a warning, 1 a confirm.
-		/// </summary>
-		public Alert(string message,int type)
+		public Alert(string message,typeStyle type)
 		{
 			this.message=message;
-			this.type=(typeStyle)type;
+			this.type=type;
 		}
 		
 		public void exec()
