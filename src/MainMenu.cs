@@ -626,11 +626,11 @@ public class MainMenu : MonoBehaviour {
 			{
 				// In pt_br the date is shown day/month/year; otherwise month/day/year. Only the
 				// day is zero-padded, so day 5 of month 3 shows "05/3" in pt_br.
-				GUI.Label(rectContinueItemGroupLabel,MainGame.locale.mainmenu.levels[_saveManager.saveListData.saves[saveKey].level_id]+"\n"+										 "$"+_saveManager.saveListData.saves[saveKey].money+" - "+(_saveManager.saveListData.saves[saveKey].day<10?"0":String.Empty)+_saveManager.saveListData.saves[saveKey].day+"/"+_saveManager.saveListData.saves[saveKey].month+"/"+_saveManager.saveListData.saves[saveKey].year,GUI.skin.customStyles[5]);
+				GUI.Label(rectContinueItemGroupLabel,MainGame.locale.mainmenu.levels[_saveManager.saveListData.saves[saveKey].level_id]+"\n$"+_saveManager.saveListData.saves[saveKey].money+" - "+(_saveManager.saveListData.saves[saveKey].day<10?"0":String.Empty)+_saveManager.saveListData.saves[saveKey].day+"/"+_saveManager.saveListData.saves[saveKey].month+"/"+_saveManager.saveListData.saves[saveKey].year,GUI.skin.customStyles[5]);
 			}
 			else
 			{
-				GUI.Label(rectContinueItemGroupLabel,MainGame.locale.mainmenu.levels[_saveManager.saveListData.saves[saveKey].level_id]+"\n"+										 "$"+_saveManager.saveListData.saves[saveKey].money+" - "+_saveManager.saveListData.saves[saveKey].month+"/"+(_saveManager.saveListData.saves[saveKey].day<10?"0":String.Empty)+_saveManager.saveListData.saves[saveKey].day+"/"+_saveManager.saveListData.saves[saveKey].year,GUI.skin.customStyles[5]);
+				GUI.Label(rectContinueItemGroupLabel,MainGame.locale.mainmenu.levels[_saveManager.saveListData.saves[saveKey].level_id]+"\n$"+_saveManager.saveListData.saves[saveKey].money+" - "+_saveManager.saveListData.saves[saveKey].month+"/"+(_saveManager.saveListData.saves[saveKey].day<10?"0":String.Empty)+_saveManager.saveListData.saves[saveKey].day+"/"+_saveManager.saveListData.saves[saveKey].year,GUI.skin.customStyles[5]);
 			}
 			
 			GUI.DrawTexture(rectContinueItemRemoveKey,continueRemoveGame.texture);
