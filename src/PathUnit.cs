@@ -21,7 +21,7 @@ public class PathUnit : MonoBehaviour
       if (found)
       {
         Vector3 nextPos = targetWay[moveNextNode];
-        if ((Vector3.Distance(transform.position, nextPos)) > 0.1f)
+        if (Vector3.Distance(transform.position, nextPos) > 0.1f)
         {
           transform.position = Vector3.MoveTowards(transform.position, nextPos, Time.deltaTime * 1.2f);
           transform.LookAt(nextPos);
