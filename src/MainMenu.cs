@@ -983,14 +983,14 @@ public class MainMenu : MonoBehaviour {
 	/// <summary>
 	/// Wraps plain text in a default Alert. Callers in this file use it for warnings.
 	/// </summary>
-	public void addAlert(string alertContest)
+	public void addAlert(string alertContent)
 	{
-		alerts.Add(new Alert(alertContest));
+		alerts.Add(new Alert(alertContent));
 	}
 	
-	public void addAlert(Alert alertContest)
+	public void addAlert(Alert alertContent)
 	{
-		alerts.Add(alertContest);
+		alerts.Add(alertContent);
 	}
 
     /// <summary>
